@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Xml.Linq;
 using Xunit;
 
@@ -65,7 +66,8 @@ namespace Minerex.Financial.EServer.Security.Tests
 		[Fact]
 		public void PreferencesOfEveryConfiguredApplicationAreReadOnly()
 		{
-			EServerPreferenceProvider alice = new EServerPreferenceProvider(Login("alice"));
+			EServerIdentity identity = Login("alice");
+			EServerPreferenceProvider alice = new EServerPreferenceProvider(identity);
 
 			EServerPreference rows = (EServerPreference) alice.GetPreference("app1/Display/Grid/Rows");
 			Assert.Equal("25", rows.Value);
@@ -77,6 +79,17 @@ namespace Minerex.Financial.EServer.Security.Tests
 
 			// bob has no app2 preferences: the E-Server's "No results Found" skips that application.
 			Assert.Equal("50", ((EServerPreference) new EServerPreferenceProvider(Login("bob")).GetPreference("app1/Display/Grid/Rows")).Value);
+
+			// Any other failure is not skipped.
+			_eServer.Server.Stop();
+			try
+			{
+				Assert.Throws<WebException>(() => new EServerPreferenceProvider(identity).GetPreference("app1/Display/Grid/Rows"));
+			}
+			finally
+			{
+				_eServer.Start();
+			}
 		}
 	}
 }
