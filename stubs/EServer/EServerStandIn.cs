@@ -88,7 +88,7 @@ namespace Minerex.Financial.EServer.StandIn
 		/// <summary>
 		/// Answers one request document.
 		/// </summary>
-		public XElement Answer(string requestXml)
+		private XElement Answer(string requestXml)
 		{
 			try
 			{
@@ -151,7 +151,8 @@ namespace Minerex.Financial.EServer.StandIn
 		private XElement GetEntitlements(XElement request)
 		{
 			string[] holders = Values(request, "UserGUID").Concat(Values(request, "UserGroupGUID")).Concat(Values(request, "FirmGUID")).ToArray();
-			string[] asked = Children(request, "EntitlementGroups").Any() ? Values(Children(request, "EntitlementGroups").First(), "EntitlementGroup").ToArray() : null;
+			XElement groups = Children(request, "EntitlementGroups").FirstOrDefault();
+			string[] asked = groups == null ? null : Values(groups, "EntitlementGroup").ToArray();
 			return new XElement("Response", new XElement("UserEntitlement", new XElement("EntitlementSets",
 				Values(Children(request, "Applications").First(), "Application").Select(application =>
 					new XElement("EntitlementSet", new XAttribute("name", application), new XElement("EntitlementGroups",

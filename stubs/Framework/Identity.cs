@@ -36,10 +36,9 @@ namespace Minerex.Financial.Framework.Security
 		/// <summary>
 		/// The decorated identity; null when none was handed in.
 		/// </summary>
-		public ITFIdentity Source
+		internal ITFIdentity Source
 		{
-			get { return _source; }
-			internal set { _source = value; }
+			set { _source = value; }
 		}
 
 		public string AuthenticationType

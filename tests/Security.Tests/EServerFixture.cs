@@ -23,9 +23,25 @@ namespace Minerex.Financial.EServer.Security.Tests
 			Start();
 		}
 
-		public void Start()
+		private void Start()
 		{
 			Server.Start(EServerConfig.DefaultInstance.Servers[EServerConfig.DefaultInstance.Servers.Count - 1].Url);
+		}
+
+		/// <summary>
+		/// Runs action with the stand-in stopped, then starts it again.
+		/// </summary>
+		public void WhileDown(Action action)
+		{
+			Server.Stop();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Start();
+			}
 		}
 
 		public void Dispose()

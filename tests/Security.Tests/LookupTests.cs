@@ -36,15 +36,7 @@ namespace Minerex.Financial.EServer.Security.Tests
 		[Fact]
 		public void EveryServerDownThrowsTheLastFailure()
 		{
-			_eServer.Server.Stop();
-			try
-			{
-				Assert.Throws<WebException>(() => EServerUtil.GetEmailAddress("U-ALICE"));
-			}
-			finally
-			{
-				_eServer.Start();
-			}
+			_eServer.WhileDown(() => Assert.Throws<WebException>(() => EServerUtil.GetEmailAddress("U-ALICE")));
 		}
 
 		[Fact]

@@ -51,16 +51,11 @@ namespace Minerex.Financial.EServer.Security.Tests
 
 			Assert.Equal(new[] { "app1", "app2" }, principal.EServerApplications);
 			Assert.True(principal.IsInRole("app1/Admin"));
-			_eServer.Server.Stop();
-			try
+			_eServer.WhileDown(() =>
 			{
 				Assert.False(principal.IsInRole("app2/Admin"));
 				Assert.Throws<ArgumentException>(() => principal.IsInRole("Admin"));
-			}
-			finally
-			{
-				_eServer.Start();
-			}
+			});
 		}
 
 		[Fact]
@@ -81,15 +76,7 @@ namespace Minerex.Financial.EServer.Security.Tests
 			Assert.Equal("50", ((EServerPreference) new EServerPreferenceProvider(Login("bob")).GetPreference("app1/Display/Grid/Rows")).Value);
 
 			// Any other failure is not skipped.
-			_eServer.Server.Stop();
-			try
-			{
-				Assert.Throws<WebException>(() => new EServerPreferenceProvider(identity).GetPreference("app1/Display/Grid/Rows"));
-			}
-			finally
-			{
-				_eServer.Start();
-			}
+			_eServer.WhileDown(() => Assert.Throws<WebException>(() => new EServerPreferenceProvider(identity).GetPreference("app1/Display/Grid/Rows")));
 		}
 	}
 }
