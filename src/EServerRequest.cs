@@ -37,11 +37,8 @@ namespace Minerex.Financial.EServer.Security
 		/// <returns></returns>
 		public static string GetUserBySubIdRequest(string subid)
 		{
-            // The template starts with a newline and indentation before the XML declaration. Those
-            // characters are sent as part of the request.
             return string.Format(
-                @"
-            <?xml version=""1.0"" encoding=""UTF-8""?>
+                @"<?xml version=""1.0"" encoding=""UTF-8""?>
             <Request type=""es:ESValidateUser"" xmlns=""http://xml.vendor.example/ns/tf"">      
                 <Version>3.0</Version>
                 <EchoRequest>false</EchoRequest>

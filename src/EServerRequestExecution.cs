@@ -85,9 +85,10 @@ namespace Minerex.Financial.EServer.Security
 				loHttpWebRequest.ContentType	= "application/x-www-form-urlencoded";
 	    
 				// Write data to Request Stream
-				Stream newStream				= loHttpWebRequest.GetRequestStream();
-				newStream.Write(data,0,data.Length);
-				newStream.Close();
+				using ( Stream newStream		= loHttpWebRequest.GetRequestStream() )
+				{
+					newStream.Write(data,0,data.Length);
+				}
 	    
 				// Get response from eServer
 				loHttpWebResponse				= ( System.Net.HttpWebResponse )loHttpWebRequest.GetResponse();

@@ -122,7 +122,8 @@ namespace Minerex.Financial.EServer.Security
             // request.
             string ip = System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"];
             // Carriage returns, newlines and tabs are removed so that the template collapses into
-            // a single line. Spaces between attributes remain.
+            // a single line, and the leading spaces are trimmed so that the XML declaration comes
+            // first. Spaces between attributes remain.
             string request = Regex.Replace(
                         @"
             <?xml version=""1.0"" encoding=""UTF-8""?>
@@ -158,7 +159,7 @@ namespace Minerex.Financial.EServer.Security
 	            <SessionID>{0}</SessionID>
 	            <Namespace>TFSSO</Namespace>
             </Request>"
-                        , "\\r|\\n|\\t", string.Empty);
+                        , "\\r|\\n|\\t", string.Empty).Trim();
             // The Idle slot takes the current local time string, while the Session slot takes the
             // session timeout.
             string returnRequest = string.Format(request,

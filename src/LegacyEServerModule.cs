@@ -18,7 +18,10 @@ namespace Minerex.Financial.EServer.Security
 		{
 			base.AuthenticateRequestHandler(sender, e);
 
-			// Populate Legacy EServer header for authenticated users with a sub id
+			// Drop any TFSSO header the client sent, then populate Legacy EServer header for
+			// authenticated users with a sub id
+			MakeCollectionWritable(HttpContext.Current.Request.Headers);
+			HttpContext.Current.Request.Headers.Remove("TFSSO");
 			ITFIdentity identity = Thread.CurrentPrincipal.Identity as ITFIdentity;
 			if ( identity != null && identity.IsAuthenticated && !string.IsNullOrEmpty(identity.SubId) )
 			{
@@ -29,7 +32,6 @@ namespace Minerex.Financial.EServer.Security
 					cachedValue = EServerUtil.CreateLegacyHeader(identity.SubId);
 					HttpContext.Current.Cache.Insert(cacheKey, cachedValue);
 				}
-				MakeCollectionWritable(HttpContext.Current.Request.Headers);
 				HttpContext.Current.Request.Headers.Add("TFSSO", cachedValue);		
 			}
 		}

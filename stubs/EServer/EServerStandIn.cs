@@ -92,7 +92,7 @@ namespace Minerex.Financial.EServer.StandIn
 		{
 			try
 			{
-				XElement request = XDocument.Parse(requestXml.TrimStart()).Root;
+				XElement request = XDocument.Parse(requestXml).Root;
 				switch ((string) request.Attribute("type"))
 				{
 					case "es:ESValidateUser": return ValidateUser(request);

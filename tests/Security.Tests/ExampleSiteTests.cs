@@ -51,7 +51,8 @@ namespace Minerex.Financial.EServer.Security.Tests
 		}
 
 		/// <summary>
-		/// The page for user (anonymous when null), waiting up to three minutes for the site.
+		/// The page for user (anonymous when null), waiting up to three minutes for the site. The
+		/// request carries a TFSSO header of its own, which the module must not let through.
 		/// </summary>
 		private static string Get(string user)
 		{
@@ -60,6 +61,7 @@ namespace Minerex.Financial.EServer.Security.Tests
 				try
 				{
 					WebClient client = new WebClient();
+					client.Headers["TFSSO"] = "sent by the client";
 					if (user != null)
 					{
 						client.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":secret"));
