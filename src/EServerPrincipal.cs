@@ -18,7 +18,7 @@ namespace Minerex.Financial.EServer.Security
         /// Ctor to create the Principal.
         /// </summary>
         /// <param name="identity">This principal's Identity.</param>
-        public EServerPrincipal(IEServerIdentity identity) : base((ITFIdentity)identity)
+        public EServerPrincipal(IEServerIdentity identity) : base(identity)
         {
             if (identity == null)
             {

@@ -15,8 +15,6 @@ namespace Minerex.Financial.EServer.Security
 
 		public static XmlDocument GetResponseFromEServer(string httpRequest)
 		{
-			string methodInfo = String.Empty;
-			string eserverUrl = String.Empty;
 			XmlDocument responseDoc = null;
 
 			//This will loop round trying to connect to EServer for each url given in the config, but will not

@@ -75,8 +75,6 @@ namespace Minerex.Financial.EServer.Security
         public static LegacyCredential GetLegacyCredential(EServerSessionData eServerSessionData,
             string legacyApplicationCode)
         {
-            LegacyCredential lc; //LegacyCredential to return     
-
             //Request credentials
             string request = EServerRequest.GetLegacyRequest(eServerSessionData, legacyApplicationCode);
             XmlDocument response = EServerRequestExecution.GetResponseFromEServer(request);
@@ -93,8 +91,7 @@ namespace Minerex.Financial.EServer.Security
                 throw new System.UnauthorizedAccessException(@"Can't find legacy account info for applicationId = '" + legacyApplicationCode + "'.");
             }
             
-            lc = new LegacyCredential(node);
-            return lc;
+            return new LegacyCredential(node);
         }
 
         /// <summary>
@@ -104,7 +101,7 @@ namespace Minerex.Financial.EServer.Security
         public static void SetEServerSessionData(EServerSessionData eServerSessionData)
         {
             string request = GetEServerSetSessionDataRequest(eServerSessionData);
-            XmlDocument response = EServerRequestExecution.GetResponseFromEServer(request);
+            EServerRequestExecution.GetResponseFromEServer(request);
         }
 
         private static string GetEServerSetSessionDataRequest(EServerSessionData eServerSessionData)
@@ -162,7 +159,7 @@ namespace Minerex.Financial.EServer.Security
                         , "\\r|\\n|\\t", string.Empty).Trim();
             // The Idle slot takes the current local time string, while the Session slot takes the
             // session timeout.
-            string returnRequest = string.Format(request,
+            return string.Format(request,
                 SecurityElement.Escape(eServerSessionData.SessionId),
                 SecurityElement.Escape(ip),
                 DateTime.Now.ToString(),
@@ -180,7 +177,6 @@ namespace Minerex.Financial.EServer.Security
                 SecurityElement.Escape(eServerSessionData.Currency),
                 SecurityElement.Escape(eServerSessionData.UserAuthorityLevel),
                 appCollection.ToString());
-            return returnRequest;
         }
 
 

@@ -31,8 +31,7 @@ namespace Minerex.Financial.EServer.Security.Configuration
 		public string WebserviceUrl 
 		{
 			get {
-				string s = this["webserviceUrl"] as string;
-				return s;
+				return this["webserviceUrl"] as string;
 			}
 			set {
 				this["webserviceUrl"] = value;
