@@ -46,7 +46,7 @@ namespace Minerex.Financial.EServer.Security
 			}
 		}
 	
-		private static void AddPreferencesToSet(string Application, XmlDocument prefsDoc, Dictionary<string, EServerPreference> preferencesSet)
+		private static void AddPreferencesToSet(string applicationId, XmlDocument prefsDoc, Dictionary<string, EServerPreference> preferencesSet)
 		{
 			foreach (XmlNode category in prefsDoc.SelectNodes("Response/UserPreferences/PreferenceCategory"))
 			{
@@ -59,10 +59,10 @@ namespace Minerex.Financial.EServer.Security
 						string prefName = preference.Attributes["name"].Value;
 						string prefValue = preference.InnerText;
 						int prefOrder = int.Parse(preference.Attributes["order"].Value);
-						bool prefisLocked = bool.Parse(preference.Attributes["isLocked"].Value);
+						bool prefIsLocked = bool.Parse(preference.Attributes["isLocked"].Value);
 
-						EServerPreference eserverPref = new EServerPreference(prefName, prefValue, prefOrder, prefisLocked);
-						string prefPath = string.Format("{0}/{1}/{2}/{3}", Application, prefCategory, prefGroup, prefName);
+						EServerPreference eserverPref = new EServerPreference(prefName, prefValue, prefOrder, prefIsLocked);
+						string prefPath = string.Format("{0}/{1}/{2}/{3}", applicationId, prefCategory, prefGroup, prefName);
 						preferencesSet.Add(prefPath, eserverPref);
 					}
 				}

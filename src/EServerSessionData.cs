@@ -143,7 +143,7 @@ namespace Minerex.Financial.EServer.Security
         }
         #endregion
 
-        #region etor
+        #region ctor
 
         /// <summary>
         /// Used by Empty singleton
