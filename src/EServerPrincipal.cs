@@ -32,7 +32,7 @@ namespace Minerex.Financial.EServer.Security
         /// <summary>
         /// Identity of this principal (more specific type).
         /// </summary>
-        public IEServerIdentity Identity
+        public new IEServerIdentity Identity
         {
             get { return _identity; }
         }
